@@ -230,7 +230,7 @@ namespace Flow.Enhancements.DTS
                     if (_dtsEndpointList[0].OpMode.Name.Contains(DTSValues.OpModeMovie))
                         return (CurrentDtsOpMode = OpModes.Movie);
                     if (_dtsEndpointList[0].OpMode.Name.Contains(DTSValues.OpModeVoip))
-                        return (CurrentDtsOpMode = OpModes.Voice);
+                        return (CurrentDtsOpMode = OpModes.Voip);
                     return CurrentDtsOpMode;
                 }
             }
