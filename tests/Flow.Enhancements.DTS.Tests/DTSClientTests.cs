@@ -53,8 +53,9 @@ namespace Flow.Enhancements.DTS.Tests
         public void ChangeOperatingModeSwitchesTheDeviceAndIgnoresOff()
         {
             Assert.Equal(OpModes.Movie, _client.ChangeOperatingMode(OpModes.Movie));
-            Assert.Equal(OpModes.Movie, new DTSClient().GetCurrentOpMode());
-            Assert.True(_client.IsMovieMode);
+            DTSClient reader = new DTSClient();
+            Assert.Equal(OpModes.Movie, reader.GetCurrentOpMode());
+            Assert.True(reader.IsMovieMode);
 
             Assert.Equal(OpModes.Movie, _client.ChangeOperatingMode(OpModes.Off));
         }
