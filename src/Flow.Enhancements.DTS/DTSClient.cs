@@ -249,6 +249,8 @@ namespace Flow.Enhancements.DTS
             try
             {
                 IsEnhancementsEnabled = isEnabled;
+                // DTS Spec: to turn post-processing back off, we must first set SRS_OPMODE_OFF before setting APOEnable to false.
+                if (!isEnabled) CurrentDtsOpMode = OpModes.Off;
                 // toggle the combination of adapter + mixer state
                 int i = 0;
                 foreach (ISRSEndpointInfo ep in _dtsEndpointList)
@@ -268,9 +270,6 @@ namespace Flow.Enhancements.DTS
                         FlowLog.Log("DTSClient::ToggleEnhancements()", Severity.Error, "Verify toggle DTS enhancements failed: " 
                                     + ep.FriendlyName + " -> " + (isEnabled ? "ON" : "OFF"));
                 }
-                // DTS Spec: to turn post-processing back off, we must first set SRS_OPMODE_OFF before setting APOEnable to false.
-                if (!isEnabled) CurrentDtsOpMode = OpModes.Off;
-
                 // Intel's driver caches DTS APO settings, so settings made through
                 // DTS old APO interface can not get cached value up-to-date.
                 // Intel driver adds a new interface "ISRSEndpointInfo5.GetIntelInterface"
