@@ -383,9 +383,7 @@ namespace Flow.Enhancements.DTS
 
                             if ((epInfo != null) && (AudioEnhancement.ProductName == string.Empty))
                             {
-                                SRSAPOConfigEnumerator reg = epInfo.config_enum;
-                                SRSAPOConfigProperty hr = reg.get_ConfigProperty("Product Name");
-                                AudioEnhancement.ProductName = hr.Value;
+                                AudioEnhancement.ProductName = epInfo.config_enum.get_ConfigProperty("Product Name").Value;
                                 FlowLog.Log("DTSClient::GenerateEndpointList()", Severity.Warning, "DTS Product Name=" + AudioEnhancement.ProductName);
                             }
 
