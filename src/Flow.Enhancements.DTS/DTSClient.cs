@@ -392,24 +392,24 @@ namespace Flow.Enhancements.DTS
                             bool headphoneMixer = false;
                             if (_intelDspApo == null)
                             {
-                                ISRSEndpointInfo5 intelIepParent = (ISRSEndpointInfo5)epInfo;
-                                if (intelIepParent != null)
+                                ISRSEndpointInfo5 intelEndpointInfo = (ISRSEndpointInfo5)epInfo;
+                                if (intelEndpointInfo != null)
                                 {
-                                    IDTSAPOIntelDSP intelIepChild = null;
-                                    try { intelIepChild = intelIepParent.GetIntelInterface(); }
+                                    IDTSAPOIntelDSP intelDsp = null;
+                                    try { intelDsp = intelEndpointInfo.GetIntelInterface(); }
                                     catch (Exception ex) { FlowLog.Log("DTSClient::GenerateEndpointList()", Severity.Error, "SRSAPO GetIntelInterface failed", ex); }
-                                    if (intelIepChild != null)
-                                        try { _intelDspApo = (IDTSAPOIntelDSP2)intelIepChild; }
+                                    if (intelDsp != null)
+                                        try { _intelDspApo = (IDTSAPOIntelDSP2)intelDsp; }
                                         catch (Exception ex) { FlowLog.Log("DTSClient::IsDtsinstalled()", Severity.Error, "SRSAPO Set DSP mode failed", ex); }
 
-                                    if (intelIepChild != null)
+                                    if (intelDsp != null)
                                         epInfo.SetConfig(SRSAPOEndpointConfig.SRS_API_CONFIG_USE_DSPENDPOINT);        // Intel DSP headset mixer
                                     else
                                     {
                                         headphoneMixer = true;
                                         epInfo.SetConfig(SRSAPOEndpointConfig.SRS_API_CONFIG_NONE);                   // Headphone mixer
                                     }
-                                    FlowLog.Log("DTSClient::GenerateEndpointList()", Severity.Info, "DSP " + ((intelIepChild == null) ? "OFF" : "ON") + ": " + epInfo.FriendlyName);
+                                    FlowLog.Log("DTSClient::GenerateEndpointList()", Severity.Info, "DSP " + ((intelDsp == null) ? "OFF" : "ON") + ": " + epInfo.FriendlyName);
                                 }
                             }
                             else
